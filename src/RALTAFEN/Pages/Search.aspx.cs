@@ -1,5 +1,4 @@
 using System;
-using Standny.WebControls;
 using DrabeTra;
 using System.Web;
 
