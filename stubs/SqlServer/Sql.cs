@@ -409,8 +409,13 @@ sealed class Db
     static readonly Regex Identity = new(@"\bint\s+identity\s*\(\s*\d+\s*,\s*\d+\s*\)(\s+not\s+null)?\s+primary\s+key(\s+clustered)?\b", I);
     static readonly Regex Top = new(@"\bselect\s+(?:(?:distinct|all)\s+)?(top\s*(?:\(\s*(\d+|@\w+)\s*\)|(\d+|@\w+)))", I);
 
+    // The schema prefix dbo. / [dbo]. (brackets' insides are masked as x).
+    static readonly Regex Dbo = new(@"(?:\[xxx\]|\bdbo)\s*\.\s*(?=[\[\w])", I);
+
     static string Translate(string s, string m)
     {
+        foreach (var x in Dbo.Matches(m).Reverse())
+            if (s.Substring(x.Index).TrimStart('[').StartsWith("dbo", StringComparison.OrdinalIgnoreCase)) Edit(ref s, ref m, x.Index, x.Length, "");
         ReplaceAll(ref s, ref m, GetDate, _ => "(datetime('now','localtime'))");
         ReplaceAll(ref s, ref m, Identity, _ => "INTEGER PRIMARY KEY AUTOINCREMENT");
         for (Match x; (x = Top.Match(m)).Success;)
