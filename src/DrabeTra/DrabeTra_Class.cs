@@ -234,7 +234,7 @@ namespace DrabeTra
                 HttpContext.Current.Response.End();
                 clsql.Close();
             }
-            catch
+            catch (Exception e) when (!(e is System.Threading.ThreadAbortException))
             {
                 DrabeTra_fc.Show_Msg("删除商品错误");
                 HttpContext.Current.Response.End();
@@ -270,7 +270,7 @@ namespace DrabeTra
                 HttpContext.Current.Response.End();
                 clsql.Close();
             }
-            catch
+            catch (Exception e) when (!(e is System.Threading.ThreadAbortException))
             {
                 DrabeTra_fc.Show_Msg("删除商品错误");
                 HttpContext.Current.Response.End();

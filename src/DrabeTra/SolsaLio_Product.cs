@@ -778,6 +778,7 @@ namespace DrabeTra
                     YX_BMa = sdr[4].ToString();
                     // Convert.ToInt16 overflows above 32767 even though the field is an int.
                     YX_Class = Convert.ToInt16(sdr["YX_Class"]);
+                    YX_ProSHopclass = Convert.ToInt32(sdr["YX_shopclassid"]);
                     YX_Product_Type = sdr["YX_Product_Type"].ToString();
                     YX_KeysWords = sdr["YX_KeysWord"].ToString();
                     YX_Sm = Convert.ToInt16(sdr["YX_Sm"]);

@@ -18,14 +18,15 @@ namespace SiteTests
         [Fact]
         public void ExecSqlDsAndTheThreeDeletes()
         {
+            string m = TestSite.Unique("m");
             SolsaLio_DB db = new SolsaLio_DB();
-            db.YX_ExecSql("insert into YX_Manage (YX_User, YX_Pwd) values ('m1', 'p'), ('m2', 'p'), ('m3', 'p'), ('m4', 'p')");
-            Assert.Equal(4, db.Db_ds("select * from YX_Manage where YX_User like 'm%'", "m").Tables["m"].Rows.Count);
-            int m1 = Convert.ToInt32(TestSite.Scalar("select YX_ID from YX_Manage where YX_User='m1'"));
+            db.YX_ExecSql("insert into YX_Manage (YX_User, YX_Pwd) values ('" + m + "1', 'p'), ('" + m + "2', 'p'), ('" + m + "3', 'p'), ('" + m + "4', 'p')");
+            Assert.Equal(4, db.Db_ds("select * from YX_Manage where YX_User like '" + m + "%'", "m").Tables["m"].Rows.Count);
+            int m1 = Convert.ToInt32(TestSite.Scalar("select YX_ID from YX_Manage where YX_User='" + m + "1'"));
             db.YX_Del("YX_Manage", m1);
             Assert.Equal(0, Count("YX_Manage", "YX_ID=" + m1));
             db.YX_Del("YX_Manage", (m1 + 1) + "," + (m1 + 2));
-            Assert.Equal(1, Count("YX_Manage", "YX_User like 'm%'"));
+            Assert.Equal(1, Count("YX_Manage", "YX_User like '" + m + "%'"));
             TestSite.Exec("insert into yx_paipai (yx_proid, yx_reusercj) values (1, 1), (2, 2)");
             db.YX_Del("yx_paipai");
             Assert.Equal(0, Count("yx_paipai", "1=1"));
@@ -68,13 +69,14 @@ namespace SiteTests
         [Fact]
         public void MemberChecks()
         {
-            TestSite.Exec("insert into YX_UserInfo (YX_User, yx_ShopTime, yX_SHOPOKDay) values ('shop1', '" + DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss") + "', 30)");
-            TestSite.Exec("insert into YX_UserInfo (YX_User, yx_ShopTime, yX_SHOPOKDay) values ('shop2', '" + DateTime.Now.AddDays(-31).ToString("yyyy-MM-dd HH:mm:ss") + "', 30)");
-            Assert.True(SolsaLio_DB.RetBoolUser("shop1"));
+            string shop = TestSite.Unique("shop");
+            TestSite.Exec("insert into YX_UserInfo (YX_User, yx_ShopTime, yX_SHOPOKDay) values ('" + shop + "1', '" + DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss") + "', 30)");
+            TestSite.Exec("insert into YX_UserInfo (YX_User, yx_ShopTime, yX_SHOPOKDay) values ('" + shop + "2', '" + DateTime.Now.AddDays(-31).ToString("yyyy-MM-dd HH:mm:ss") + "', 30)");
+            Assert.True(SolsaLio_DB.RetBoolUser(shop + "1"));
             Assert.False(SolsaLio_DB.RetBoolUser("nobody"));
-            Assert.True(SolsaLio_DB.RetBoolUserShop("shop1"));
-            Assert.False(SolsaLio_DB.RetBoolUserShop("shop2"));
-            Assert.Equal("2", SolsaLio_DB.Retint("select count(*) from YX_UserInfo where YX_User like 'shop%'"));
+            Assert.True(SolsaLio_DB.RetBoolUserShop(shop + "1"));
+            Assert.False(SolsaLio_DB.RetBoolUserShop(shop + "2"));
+            Assert.Equal("2", SolsaLio_DB.Retint("select count(*) from YX_UserInfo where YX_User like '" + shop + "%'"));
             Assert.Equal("注册会员", SolsaLio_DB.Retint("select YX_RankName from NoSuchTable"));
         }
     }

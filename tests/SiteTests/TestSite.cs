@@ -31,6 +31,14 @@ namespace SiteTests
             }
         }
 
+        /// <summary>
+        /// A name no earlier run has used in this database.
+        /// </summary>
+        public static string Unique(string name)
+        {
+            return name + DateTime.Now.Ticks % 100000000;
+        }
+
         public static object Scalar(string sql)
         {
             YX_sql db = new YX_sql();
@@ -45,12 +53,12 @@ namespace SiteTests
             finally { db.Close(); }
         }
 
+        public static readonly string Root = Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/'));
         private static HostedRunner host;
 
         private static HostedRunner Host()
         {
-            string root = Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/'));
-            if (host == null) host = (HostedRunner)ApplicationHost.CreateApplicationHost(typeof(HostedRunner), "/", root);
+            if (host == null) host = (HostedRunner)ApplicationHost.CreateApplicationHost(typeof(HostedRunner), "/", Root);
             return host;
         }
 
