@@ -4,6 +4,7 @@
 source "$(dirname "$0")/services.sh"
 prepare || exit 1
 trap services_down EXIT
+trap "exit 130" INT TERM
 services_up || exit 1
 echo "Home page: ${SITE_URL}Index.aspx"
 wait
