@@ -60,7 +60,7 @@ namespace SiteTests
         public void ParentPathGivesTheSubclassesOfAClass()
         {
             TestSite.Exec("insert into YX_ProductClass (YX_ClassName, YX_ParentPath, YX_Child) values (N'家电', '0', 1)");
-            int parent = Convert.ToInt32(TestSite.Scalar("select max(YX_ID) from YX_ProductClass"));
+            int parent = TestSite.LastId("YX_ProductClass");
             TestSite.Exec("insert into YX_ProductClass (YX_ClassName, YX_ParentID, YX_ParentPath) values (N'电视', " + parent + ", '0," + parent + "')");
             Assert.Equal((parent + 1).ToString(), SolsaLio_DB.YX_ParentPath(parent, "YX_ProductClass"));
             Assert.Equal((parent + 1).ToString(), SolsaLio_DB.YX_ParentPath(parent + 1, "YX_ProductClass"));

@@ -11,7 +11,7 @@ namespace SiteTests
         public void UpdatenewsStoresWhatRetNewsLoads()
         {
             TestSite.Exec("insert into YX_News (YX_newstitle, yx_zuoze) values (N'旧标题', N'作者')");
-            int id = Convert.ToInt32(TestSite.Scalar("select max(YX_ID) from YX_News"));
+            int id = TestSite.LastId("YX_News");
             DrabeTraNews news = new DrabeTraNews
             {
                 YXnewsclass = 3, YXStat1 = 1, YXStat2 = 0, YXStat3 = 1, YXShowPic = 1, YXNewsSH = 1,
@@ -39,7 +39,7 @@ namespace SiteTests
         {
             DrabeTraNews_List list = new DrabeTraNews_List();
             list.Add_NewsClass(0, "根一", "关键", "说明", 1);
-            int root = Convert.ToInt32(TestSite.Scalar("select max(YX_ID) from YX_NewsClass"));
+            int root = TestSite.LastId("YX_NewsClass");
             int order = Convert.ToInt32(NewsClass(root)["YX_OrderID"]);
             list.Add_NewsClass(root, "子一", "", "", 1);
             list.Add_NewsClass(root, "子二", "", "", 1);

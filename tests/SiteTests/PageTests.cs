@@ -22,9 +22,9 @@ namespace SiteTests
         public void ArticleListShowsTheClassAndItsArticles()
         {
             TestSite.Exec("insert into YX_Article_CMSClass (YX_ClassName) values (N'体育')");
-            int classId = Convert.ToInt32(TestSite.Scalar("select max(YX_ID) from YX_Article_CMSClass"));
+            int classId = TestSite.LastId("YX_Article_CMSClass");
             TestSite.Exec("insert into YX_CMSArticle (YX_ChannelID, YX_NewsClass, YX_NewsTitle, YX_Content) values (1, " + classId + ", N'球赛', N'x')");
-            int id = Convert.ToInt32(TestSite.Scalar("select max(YX_ID) from YX_CMSArticle"));
+            int id = TestSite.LastId("YX_CMSArticle");
             string html = TestSite.Get("ArticleList.aspx?ClassId=" + classId);
             Assert.Contains("<h2>【体育】</h2>", html);
             Assert.Contains("<a href=\"ArticleContent.aspx?Id=" + id + "\">球赛</a>", html);
@@ -37,7 +37,7 @@ namespace SiteTests
         public void ArticleContentShowsTheArticleAndCountsTheView()
         {
             TestSite.Exec("insert into YX_CMSArticle (YX_ChannelID, YX_NewsClass, YX_NewsTitle, YX_Content, YX_ViewNum) values (1, 1, N'标题甲', N'<p>正文甲</p>', 5)");
-            int id = Convert.ToInt32(TestSite.Scalar("select max(YX_ID) from YX_CMSArticle"));
+            int id = TestSite.LastId("YX_CMSArticle");
             string html = TestSite.Get("ArticleContent.aspx?Id=" + id);
             Assert.Contains("<h2>标题甲</h2>", html);
             Assert.Contains("<div><p>正文甲</p></div>", html);

@@ -6,23 +6,17 @@ namespace SiteTests
 {
     public class ProductTests
     {
-        private static int LastId(string table)
-        {
-            object id = TestSite.Scalar("select max(YX_ID) from " + table);
-            return id is DBNull ? 0 : Convert.ToInt32(id);
-        }
-
         [Fact]
         public void AddSelectEditDeleteAndCountProducts()
         {
-            int shopClass = LastId("YX_Product") + 1000;
+            int shopClass = TestSite.LastId("YX_Product") + 1000;
             SolsaLio_Product product = new SolsaLio_Product
             {
                 YXProductName = "电视机", YBMa = "TV-01", YXClass = 4, YXProSHopclass = shopClass,
                 YXProPrice = 1999.5, YXUserid = 7, YXKcNum = 3, YXProCon = new string('长', 20000)
             };
             product.Add_Praduct();
-            int first = LastId("YX_Product");
+            int first = TestSite.LastId("YX_Product");
             product.YXProductName = "冰箱";
             product.Add_Praduct();
             Assert.Equal("2", SolsaLio_Product.GetProductNum(shopClass));
@@ -51,7 +45,7 @@ namespace SiteTests
         {
             SolsaLio_Product product = new SolsaLio_Product { YXProductName = "古董", YXSpic = "pic/old.jpg", YXProPrice = 100, YXUserid = 9, YXsj = 1 };
             product.Add_BuyProduct();
-            int id = LastId("yx_buyproduct");
+            int id = TestSite.LastId("yx_buyproduct");
             SolsaLio_Product loaded = new SolsaLio_Product();
             loaded.SelectBuyPro(id);
             Assert.Equal(new object[] { "古董", "pic/old.jpg", 100.0, 9, 1 }, new object[] { loaded.YXProductName, loaded.YXSpic, loaded.YXProPrice, loaded.YXUserid, loaded.YXsj });
@@ -75,7 +69,7 @@ namespace SiteTests
             string past = DateTime.Now.AddHours(-1).ToString("yyyy-MM-dd HH:mm:ss");
             string future = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss");
             new SolsaLio_Product { YXProductName = "已结束", YXProPrice = 10 }.Add_BuyProduct();
-            int ended = LastId("yx_buyproduct");
+            int ended = TestSite.LastId("yx_buyproduct");
             new SolsaLio_Product { YXProductName = "进行中", YXProPrice = 10 }.Add_BuyProduct();
             int running = ended + 1;
             TestSite.Exec("insert into yx_paipai (yx_proid, yx_userid, yx_reusercj, yx_enddate) values (" + ended + ", 1, 50, '" + past + "'), ("
@@ -100,10 +94,10 @@ namespace SiteTests
         public void DeleteproductDeletesOnlyTheSellersOwnProduct()
         {
             new SolsaLio_Product { YXProductName = "自己的", YXUserid = 5 }.Add_Praduct();
-            int id = LastId("YX_Product");
-            string response = TestSite.Request(() => new SolsaLio_DB().Deleteproduct(LastId("YX_Product").ToString(), 6));
+            int id = TestSite.LastId("YX_Product");
+            string response = TestSite.Request(() => new SolsaLio_DB().Deleteproduct(TestSite.LastId("YX_Product").ToString(), 6));
             Assert.Equal(1, TestSite.Scalar("select count(*) from YX_Product where YX_ID=" + id));
-            response = TestSite.Request(() => new SolsaLio_DB().Deleteproduct(LastId("YX_Product").ToString(), 5));
+            response = TestSite.Request(() => new SolsaLio_DB().Deleteproduct(TestSite.LastId("YX_Product").ToString(), 5));
             Assert.Equal("<script type='text/javascript'>alert('删除商品成功');  location.href='selling_commodity.aspx';</script>", response);
             Assert.Equal(0, TestSite.Scalar("select count(*) from YX_Product where YX_ID=" + id));
         }

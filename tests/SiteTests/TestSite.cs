@@ -46,11 +46,20 @@ namespace SiteTests
             finally { db.Close(); }
         }
 
-        public static int Exec(string sql)
+        public static void Exec(string sql)
         {
             YX_sql db = new YX_sql();
-            try { return new System.Data.SqlClient.SqlCommand(sql, db.con).ExecuteNonQuery(); }
+            try { db.YX_ExecSql(sql); }
             finally { db.Close(); }
+        }
+
+        /// <summary>
+        /// The newest YX_ID of table, 0 when it has no rows.
+        /// </summary>
+        public static int LastId(string table)
+        {
+            object id = Scalar("select max(YX_ID) from " + table);
+            return id is DBNull ? 0 : Convert.ToInt32(id);
         }
 
         public static readonly string Root = Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/'));
