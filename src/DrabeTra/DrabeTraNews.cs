@@ -155,7 +155,7 @@ namespace DrabeTra
             cmd.Parameters[6].Value = _YXnestitle;
             cmd.Parameters.Add(new SqlParameter("@YXPicUrl", SqlDbType.VarChar,50));
             cmd.Parameters[7].Value = _YXPicUrl;
-            cmd.Parameters.Add(new SqlParameter("@YXContent", SqlDbType.Text, 15000));
+            cmd.Parameters.Add(new SqlParameter("@YXContent", SqlDbType.Text));
             cmd.Parameters[8].Value = _YXContent1;
             cmd.Parameters.Add(new SqlParameter("@YXAddtime", SqlDbType.DateTime));
             // An unset YXAddtime is DateTime.MinValue, which is below the SQL Server datetime
@@ -164,8 +164,14 @@ namespace DrabeTra
             cmd.Parameters.Add(new SqlParameter("@YX_ID", SqlDbType.Int));
             cmd.Parameters[10].Value = YX_ID;
             // An ID with no matching row updates nothing and raises no error.
-            cmd.ExecuteNonQuery();
-            Exsql.Close();
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                Exsql.Close();
+            }
         }
 
         public void retNews(int YX_ID)

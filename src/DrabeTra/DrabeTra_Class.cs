@@ -104,7 +104,7 @@ namespace DrabeTra
                     int OldOrderId = Convert.ToInt16(dr_1_2["YX_OrderID"]);                   //记录父栏目的序号
                     if (OldChild > 0)                                                            //如果父栏目子栏目数量大于0表示存在子栏目
                     {
-                        string str_ordersql = "select max(YX_OrderID) from YX_NewsClass where YX_ParentPath  like '" + NewParentPath + "%' and YX_RootID=" + Rootid; //查询
+                        string str_ordersql = "select max(YX_OrderID) from YX_NewsClass where (YX_ParentPath='" + NewParentPath + "' or YX_ParentPath like '" + NewParentPath + ",%') and YX_RootID=" + Rootid; //查询
                         SqlCommand cmd_ordersql = new SqlCommand(str_ordersql, sql.con);           //新建查询对象
                         int NewOrderId = Convert.ToInt16(cmd_ordersql.ExecuteScalar());       //执行查询最大序号，将结果记录NewOrderId
                         neworderid = NewOrderId + 1;
@@ -127,10 +127,12 @@ namespace DrabeTra
                         cmd_update.Dispose();
                         StringBuilder strSql = new StringBuilder();
                         strSql.Append("insert into YX_NewsClass ");
-                        strSql.Append("(YX_ID,YX_ClassName,YX_ParentID,YX_ParentPath,YX_DePath,YX_RootID,YX_Child,YX_PrevID,YX_NextID,YX_OrderID,YX_PageType) values ");
-                        strSql.Append("(" + newid + ",@YX_ClassName," + ClassId + ",'" + NewParentPath + "'," + NewDepth + "," + Rootid + ",0," + nextid + ",0," + neworderid + "," + PageType + ")");
+                        strSql.Append("(YX_ID,YX_ClassName,YX_ParentID,YX_ParentPath,YX_DePath,YX_RootID,YX_Child,YX_PrevID,YX_NextID,YX_OrderID,YX_KeysWord,YX_ClassTxt,YX_PageType) values ");
+                        strSql.Append("(" + newid + ",@YX_ClassName," + ClassId + ",'" + NewParentPath + "'," + NewDepth + "," + Rootid + ",0," + nextid + ",0," + neworderid + ",@YX_KeysWord,@YX_ClassTxt," + PageType + ")");
                         SqlCommand cmd_a = new SqlCommand(strSql.ToString(), sql.con);
                         cmd_a.Parameters.AddWithValue("@YX_ClassName", ClassName ?? "");
+                        cmd_a.Parameters.AddWithValue("@YX_KeysWord", Keys_Words ?? "");
+                        cmd_a.Parameters.AddWithValue("@YX_ClassTxt", ClassTxt ?? "");
                         cmd_a.ExecuteNonQuery();
                         cmd_a.Dispose();
                     }
@@ -147,10 +149,12 @@ namespace DrabeTra
                         cmd_d.ExecuteNonQuery();
                         StringBuilder strSql = new StringBuilder();
                         strSql.Append("insert into YX_NewsClass ");
-                        strSql.Append("(YX_ID,YX_ClassName,YX_ParentID,YX_ParentPath,YX_DePath,YX_RootID,YX_Child,YX_PrevID,YX_NextID,YX_OrderID,YX_PageType) values ");
-                        strSql.Append("(" + newid + ",@YX_ClassName," + ClassId + ",'" + NewParentPath + "'," + NewDepth + "," + Rootid + ",0,0,0," + neworderid + "," + PageType + ")");
+                        strSql.Append("(YX_ID,YX_ClassName,YX_ParentID,YX_ParentPath,YX_DePath,YX_RootID,YX_Child,YX_PrevID,YX_NextID,YX_OrderID,YX_KeysWord,YX_ClassTxt,YX_PageType) values ");
+                        strSql.Append("(" + newid + ",@YX_ClassName," + ClassId + ",'" + NewParentPath + "'," + NewDepth + "," + Rootid + ",0,0,0," + neworderid + ",@YX_KeysWord,@YX_ClassTxt," + PageType + ")");
                         SqlCommand cmda_d = new SqlCommand(strSql.ToString(), sql.con);
                         cmda_d.Parameters.AddWithValue("@YX_ClassName", ClassName ?? "");
+                        cmda_d.Parameters.AddWithValue("@YX_KeysWord", Keys_Words ?? "");
+                        cmda_d.Parameters.AddWithValue("@YX_ClassTxt", ClassTxt ?? "");
                         cmda_d.ExecuteNonQuery();
                         cmda_d.Dispose();
                         
@@ -201,8 +205,14 @@ namespace DrabeTra
             ExSql.Open();
             string sql = "Delete from " + table + " where YX_ID=" + YX_Id;
             SqlCommand cmd = new SqlCommand(sql, ExSql.con);
-            cmd.ExecuteNonQuery();
-            ExSql.Close();
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                ExSql.Close();
+            }
         }
         public void Deleteproduct(string proid,int userid)
         {
@@ -232,12 +242,15 @@ namespace DrabeTra
                 clsql.YX_PROCEDURE_NonQuery("DeleteProduct", pram);
                 DrabeTra_fc.Show_Msg("删除商品成功", "selling_commodity.aspx");
                 HttpContext.Current.Response.End();
-                clsql.Close();
             }
             catch (Exception e) when (!(e is System.Threading.ThreadAbortException))
             {
                 DrabeTra_fc.Show_Msg("删除商品错误");
                 HttpContext.Current.Response.End();
+            }
+            finally
+            {
+                clsql.Close();
             }
         }
         public void Deleteproduct(string proid, int userid,string url)
@@ -268,12 +281,15 @@ namespace DrabeTra
                 clsql.YX_PROCEDURE_NonQuery("DeleteProduct", pram);
                 DrabeTra_fc.Show_Msg("删除商品成功", url);
                 HttpContext.Current.Response.End();
-                clsql.Close();
             }
             catch (Exception e) when (!(e is System.Threading.ThreadAbortException))
             {
                 DrabeTra_fc.Show_Msg("删除商品错误");
                 HttpContext.Current.Response.End();
+            }
+            finally
+            {
+                clsql.Close();
             }
         }
 
@@ -452,7 +468,7 @@ namespace DrabeTra
            
             if (Child != 0) //有子分类 
             {                
-                SqlDataReader dr1 = sq.Re_dr("select YX_ID from YX_ProductClass where YX_ParentPath like '" + ParentPath + "%'");               
+                SqlDataReader dr1 = sq.Re_dr("select YX_ID from " + tab + " where YX_ParentPath='" + ParentPath + "' or YX_ParentPath like '" + ParentPath + ",%'");               
 
                 while (dr1.Read())
                     classIds = classIds + dr1["YX_ID"].ToString() + ",";                
@@ -485,6 +501,7 @@ namespace DrabeTra
                 retResult=cm.ExecuteScalar().ToString();
             }
             catch { ; }
+            sd.Close();
             return retResult;
         }
         public static bool RetBoolUser(string username)
@@ -494,6 +511,7 @@ namespace DrabeTra
             SqlCommand cm = new SqlCommand("select count(*) from YX_userinfo where YX_User=@username", sd.con);
             cm.Parameters.AddWithValue("@username", username ?? "");
             int retInt = Convert.ToInt32(cm.ExecuteScalar());
+            sd.Close();
             if (retInt == 1)
             {
                 return true;
@@ -524,6 +542,7 @@ namespace DrabeTra
                 //剩余天数
                 temp = shopsj.Getprosj(shoptime, shopday);
             }
+            sd.Close();
            
                 
             if (temp > 0)

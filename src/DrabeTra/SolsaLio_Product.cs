@@ -1073,7 +1073,7 @@ namespace DrabeTra
                 }
                 myCmd.Parameters.Add(new SqlParameter("@YX_ProCon", SqlDbType.Text, 3000000));
                 myCmd.Parameters["@YX_ProCon"].Value = YX_ProCon;
-                myCmd.Parameters.Add(new SqlParameter("@YX_KcNum", SqlDbType.SmallInt));
+                myCmd.Parameters.Add(new SqlParameter("@YX_KcNum", SqlDbType.Int));
                 myCmd.Parameters["@YX_KcNum"].Value = YX_KcNum;
                 myCmd.Parameters.Add(new SqlParameter("@YX_ProPrice", SqlDbType.Float));
                 myCmd.Parameters["@YX_ProPrice"].Value = YX_ProPrice;
@@ -1234,9 +1234,7 @@ namespace DrabeTra
                 param[0].L_strPName = "@yx_proid";
                 param[1].L_dbtPType = SqlDbType.Float;
                 param[1].L_iPSize = 8;
-                // The highest bid is converted to Int32 before being sent as a Float parameter, so
-                // any fractional part is lost, e.g. 99.6 is sent as 100.
-                param[1].L_obPValue = Convert.ToInt32(dr["cj"]);
+                param[1].L_obPValue = Convert.ToDouble(dr["cj"]);
                 param[1].L_pdDirection = ParameterDirection.Input;
                 param[1].L_strPName = "@yx_reusercj";
                 param[2].L_dbtPType = SqlDbType.Int;

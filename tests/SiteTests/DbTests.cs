@@ -64,6 +64,16 @@ namespace SiteTests
             TestSite.Exec("insert into YX_ProductClass (YX_ClassName, YX_ParentID, YX_ParentPath) values (N'电视', " + parent + ", '0," + parent + "')");
             Assert.Equal((parent + 1).ToString(), SolsaLio_DB.YX_ParentPath(parent, "YX_ProductClass"));
             Assert.Equal((parent + 1).ToString(), SolsaLio_DB.YX_ParentPath(parent + 1, "YX_ProductClass"));
+            // A subclass of the class whose id is the parent's followed by 0 is not the parent's.
+            TestSite.Exec("insert into YX_ProductClass (YX_ClassName, YX_ParentID, YX_ParentPath) values (N'冰箱', " + parent * 10 + ", '0," + parent * 10 + "')");
+            Assert.Equal((parent + 1).ToString(), SolsaLio_DB.YX_ParentPath(parent, "YX_ProductClass"));
+
+            DrabeTraNews_List news = new DrabeTraNews_List();
+            news.Add_NewsClass(0, "新闻", "", "", 1);
+            int root = TestSite.LastId("YX_NewsClass");
+            news.Add_NewsClass(root, "国内", "", "", 1);
+            news.Add_NewsClass(root + 1, "北京", "", "", 1);
+            Assert.Equal((root + 2).ToString(), SolsaLio_DB.YX_ParentPath(root + 1, "YX_NewsClass"));
         }
 
         [Fact]

@@ -41,8 +41,8 @@ namespace SiteTests
             list.Add_NewsClass(0, "根一", "关键", "说明", 1);
             int root = TestSite.LastId("YX_NewsClass");
             int order = Convert.ToInt32(NewsClass(root)["YX_OrderID"]);
-            list.Add_NewsClass(root, "子一", "", "", 1);
-            list.Add_NewsClass(root, "子二", "", "", 1);
+            list.Add_NewsClass(root, "子一", "关键一", "说明一", 1);
+            list.Add_NewsClass(root, "子二", "关键二", "说明二", 1);
             list.Add_NewsClass(0, "根二", "", "", 1);
 
             DataRow r = NewsClass(root);
@@ -50,10 +50,31 @@ namespace SiteTests
             Assert.Equal(new object[] { "0", 0, root, 2, root + 3 }, new[] { r["YX_ParentPath"], r["YX_DePath"], r["YX_RootID"], r["YX_Child"], r["YX_NextID"] });
             DataRow c1 = NewsClass(root + 1);
             Assert.Equal(new object[] { "0," + root, 1, root, order + 1, 0, root + 2 }, new[] { c1["YX_ParentPath"], c1["YX_DePath"], c1["YX_RootID"], c1["YX_OrderID"], c1["YX_PrevID"], c1["YX_NextID"] });
+            Assert.Equal(new object[] { "关键一", "说明一" }, new[] { c1["YX_KeysWord"], c1["YX_ClassTxt"] });
             DataRow c2 = NewsClass(root + 2);
+            Assert.Equal(new object[] { "关键二", "说明二" }, new[] { c2["YX_KeysWord"], c2["YX_ClassTxt"] });
             Assert.Equal(new object[] { "0," + root, 1, order + 2, root + 1, 0 }, new[] { c2["YX_ParentPath"], c2["YX_DePath"], c2["YX_OrderID"], c2["YX_PrevID"], c2["YX_NextID"] });
             DataRow r2 = NewsClass(root + 3);
             Assert.Equal(new object[] { root + 3, order + 3, root, 0 }, new[] { r2["YX_RootID"], r2["YX_OrderID"], r2["YX_PrevID"], r2["YX_NextID"] });
+        }
+
+        [Fact]
+        public void AChildGoesAfterItsParentsSubtreeOnly()
+        {
+            DrabeTraNews_List list = new DrabeTraNews_List();
+            list.Add_NewsClass(0, "根", "", "", 1);
+            int root = TestSite.LastId("YX_NewsClass");
+            int order = Convert.ToInt32(NewsClass(root)["YX_OrderID"]);
+            list.Add_NewsClass(root, "甲", "", "", 1);
+            list.Add_NewsClass(root + 1, "甲一", "", "", 1);
+            // A sibling whose id starts with the digits of 甲's, and its child.
+            int other = (root + 1) * 10;
+            TestSite.Exec("insert into YX_NewsClass (YX_ID, YX_ParentID, YX_ParentPath, YX_DePath, YX_RootID, YX_Child, YX_OrderID) values ("
+                + other + ", " + root + ", '0," + root + "', 1, " + root + ", 1, " + (order + 3) + "), ("
+                + (other + 1) + ", " + other + ", '0," + root + "," + other + "', 2, " + root + ", 0, " + (order + 4) + ")");
+            list.Add_NewsClass(root + 1, "甲二", "", "", 1);
+            DataRow added = NewsClass(other + 2);
+            Assert.Equal(new object[] { order + 3, root + 2 }, new[] { added["YX_OrderID"], added["YX_PrevID"] });
         }
     }
 }

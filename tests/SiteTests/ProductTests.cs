@@ -73,9 +73,9 @@ namespace SiteTests
             new SolsaLio_Product { YXProductName = "进行中", YXProPrice = 10 }.Add_BuyProduct();
             int running = ended + 1;
             TestSite.Exec("insert into yx_paipai (yx_proid, yx_userid, yx_reusercj, yx_enddate) values (" + ended + ", 1, 50, '" + past + "'), ("
-                + ended + ", 2, 80, '" + past + "'), (" + running + ", 3, 30, '" + future + "')");
+                + ended + ", 2, 80.5, '" + past + "'), (" + running + ", 3, 30, '" + future + "')");
             new SolsaLio_Product().updatepaipai();
-            Assert.Equal(80.0, TestSite.Scalar("select YX_ProPrice from yx_buyproduct where YX_ID=" + ended));
+            Assert.Equal(80.5, TestSite.Scalar("select YX_ProPrice from yx_buyproduct where YX_ID=" + ended));
             Assert.Equal(2, TestSite.Scalar("select YX_OK from yx_paipai where yx_userid=2 and yx_proid=" + ended));
             Assert.Equal(1, TestSite.Scalar("select YX_OK from yx_paipai where yx_userid=1 and yx_proid=" + ended));
             Assert.Equal(0, TestSite.Scalar("select YX_OK from yx_paipai where yx_proid=" + running));
@@ -100,6 +100,9 @@ namespace SiteTests
             response = TestSite.Request(() => new SolsaLio_DB().Deleteproduct(TestSite.LastId("YX_Product").ToString(), 5));
             Assert.Equal("<script type='text/javascript'>alert('删除商品成功');  location.href='selling_commodity.aspx';</script>", response);
             Assert.Equal(0, TestSite.Scalar("select count(*) from YX_Product where YX_ID=" + id));
+            new SolsaLio_Product { YXProductName = "也是自己的", YXUserid = 5 }.Add_Praduct();
+            response = TestSite.Request(() => new SolsaLio_DB().Deleteproduct(TestSite.LastId("YX_Product").ToString(), 5, "shop.aspx"));
+            Assert.Equal("<script type='text/javascript'>alert('删除商品成功');  location.href='shop.aspx';</script>", response);
         }
 
         [Fact]
