@@ -63,7 +63,7 @@ public class UploadFilePic
 
 			if (fileLength != 0)
 			{ return this.fileLength; }
-			return 1024;
+			return 1024 * 1024;
 		}
 		set
 		{
@@ -101,8 +101,7 @@ public class UploadFilePic
 		FileName = FileUpload1.FileName; //从用户机器上抓取上传文件的路径
 		myfilelength = FileUpload1.PostedFile.ContentLength; //获取长度
 		string CT = FileUpload1.PostedFile.ContentType;
-		// A content type without "/" makes IndexOf return -1, so Substring throws here.
-		CT = CT.Substring(0, CT.IndexOf("/"));
+		CT = CT.Split('/')[0];
 		//判断是否为图片
 		if (CT.CompareTo("image") != 0)
 		{
@@ -113,11 +112,9 @@ public class UploadFilePic
 
 
 
-		// This compares against the field in bytes, not FileLength, so the 1024 fallback never
-		// applies here.
-		if (myfilelength > this.fileLength)
+		if (myfilelength > this.FileLength)
 		{
-			HttpContext.Current.Response.Write("<script>alert('图片大小超出范围,只允许上传的大小为" + this.fileLength + "kb');history.back();</script>");
+			HttpContext.Current.Response.Write("<script>alert('图片大小超出范围,只允许上传的大小为" + this.FileLength / 1024 + "kb');history.back();</script>");
 			HttpContext.Current.Response.End();
 		}
 
@@ -167,15 +164,15 @@ public class UploadFilePic
 	{
 		string str = null;
 
-		string[] str1 = new string[6];
+		string[] str1 = new string[7];
 
 		str1[0] = DateTime.Now.Year.ToString();
-		str1[1] = DateTime.Now.Month.ToString();
-		str1[2] = DateTime.Now.Day.ToString();
-		// Parts are not zero-padded, so hour 9 and minute 5 give "95".
-		str1[3] = DateTime.Now.TimeOfDay.Hours.ToString();
-		str1[4] = DateTime.Now.TimeOfDay.Minutes.ToString();
-		str1[5] = DateTime.Now.TimeOfDay.Milliseconds.ToString();
+		str1[1] = DateTime.Now.Month.ToString("00");
+		str1[2] = DateTime.Now.Day.ToString("00");
+		str1[3] = DateTime.Now.TimeOfDay.Hours.ToString("00");
+		str1[4] = DateTime.Now.TimeOfDay.Minutes.ToString("00");
+		str1[5] = DateTime.Now.TimeOfDay.Seconds.ToString("00");
+		str1[6] = DateTime.Now.TimeOfDay.Milliseconds.ToString("000");
 		str = string.Concat(str1);
 
 		return str;

@@ -10,9 +10,8 @@ namespace CalveLia
     {
         public void sendmail(string server, string username, string password, string toaddr, string titel, string body)
         {
-            try
+            using (SmtpClient smtpserver = new SmtpClient())
             {
-                SmtpClient smtpserver = new SmtpClient();
                 smtpserver.Host = server;
                 smtpserver.UseDefaultCredentials = false;
                 smtpserver.Credentials = new NetworkCredential(username, password);
@@ -22,12 +21,10 @@ namespace CalveLia
                 MailMessage msg = new MailMessage(username, toaddr, titel, body);
                 msg.BodyEncoding = System.Text.Encoding.Default;
                 msg.IsBodyHtml = true;
-                // Any failure, including a bad address or an unreachable server, is caught and
-                // dropped; callers get no indication.
+                // Any failure, including a bad address or an unreachable server, reaches the caller.
                 smtpserver.Send(msg);
+                msg.Dispose();
             }
-            catch (Exception)
-            { }
         }
     }
 }

@@ -44,6 +44,8 @@ namespace SiteTests
             Assert.Contains(" 阅读 5</p>", html);
             Assert.Contains(" 阅读 6</p>", TestSite.Get("ArticleContent.aspx?Id=" + id));
             Assert.Equal(7, Convert.ToInt32(TestSite.Scalar("select YX_ViewNum from YX_CMSArticle where YX_ID=" + id)));
+            TestSite.Exec("insert into YX_CMSArticle (YX_ID, YX_ChannelID, YX_NewsClass, YX_NewsTitle, YX_Content) values (" + (id + 40000) + ", 1, 1, N'标题乙', N'x')");
+            Assert.Contains("<h2>标题乙</h2>", TestSite.Get("ArticleContent.aspx?Id=" + (id + 40000)));
         }
 
         [Fact]

@@ -36,32 +36,36 @@ namespace RALTAFEN.Pages
                 exsql.Open();
                 if (id != null)
                 {
-                    // Convert.ToInt16 throws for values outside -32768..32767 or non-numeric text.
-                    strSql = "Select YX_NewsTitle,YX_Content,YX_Addtime,YX_ViewNum from YX_CMSArticle where  YX_ChannelID=" + fc.Dir_ID() + " and YX_ID=" + Convert.ToInt16(id);
+                    // Convert.ToInt32 throws for non-numeric text.
+                    strSql = "Select YX_ID,YX_NewsTitle,YX_Content,YX_Addtime,YX_ViewNum from YX_CMSArticle where  YX_ChannelID=" + fc.Dir_ID() + " and YX_ID=" + Convert.ToInt32(id);
                 }
                 // When both Id and ClassId are given, this query overwrites the Id one, selecting
                 // by class instead.
                 if (classid != null)
                 {
-                    strSql = "Select YX_NewsTitle,YX_Content,YX_Addtime,YX_ViewNum from YX_CMSArticle where  YX_ChannelID=" + fc.Dir_ID() + " and YX_NewsClass=" + Convert.ToInt16(classid);
+                    strSql = "Select YX_ID,YX_NewsTitle,YX_Content,YX_Addtime,YX_ViewNum from YX_CMSArticle where  YX_ChannelID=" + fc.Dir_ID() + " and YX_NewsClass=" + Convert.ToInt32(classid);
                 }
-                // If neither parameter is present strSql is empty when handed to Re_dr.
-                SqlDataReader exdr = exsql.Re_dr(strSql);
-                // Only the first matching row is used; on no row the fields keep their empty
-                // defaults and ViewNum stays 0.
-                if (exdr.Read())
+                int shownId = 0;
+                // If neither parameter is present there is no query and the fields stay empty.
+                if (strSql != "")
                 {
-                    title = exdr["YX_NewsTitle"].ToString();
-                    content = exdr["YX_Content"].ToString();
-                    YX_Addtime = exdr["YX_Addtime"].ToString();
-                    // The count shown is the value read before viewnews increments it, so it lags
-                    // by one.
-                    ViewNum = Convert.ToInt32(exdr["YX_ViewNum"]);
+                    SqlDataReader exdr = exsql.Re_dr(strSql);
+                    // Only the first matching row is used; on no row the fields keep their empty
+                    // defaults and ViewNum stays 0.
+                    if (exdr.Read())
+                    {
+                        shownId = Convert.ToInt32(exdr["YX_ID"]);
+                        title = exdr["YX_NewsTitle"].ToString();
+                        content = exdr["YX_Content"].ToString();
+                        YX_Addtime = exdr["YX_Addtime"].ToString();
+                        // The count shown is the value read before viewnews increments it, so it lags
+                        // by one.
+                        ViewNum = Convert.ToInt32(exdr["YX_ViewNum"]);
+                    }
+                    exdr.Close();
                 }
-                exdr.Close();
-                // Convert.ToInt16(null) returns 0, so a ClassId-only request updates the row with
-                // YX_ID 0.
-                viewnews(Convert.ToInt16(id));
+                // The article shown is the one counted; with none shown, no row has YX_ID 0.
+                viewnews(shownId);
                 string htmls = "";
                 StringBuilder sb = new StringBuilder();
                 htmls = fc.GetArticleMob("ArticleContent", fc.Dir_ID(), fc.TemplateID());
@@ -107,6 +111,15 @@ namespace RALTAFEN.Pages
         {
             InitializeComponent();
             base.OnInit(e);
+        }
+
+        /// <summary>
+        /// Closes the connection that a failed Page_Load left open.
+        /// </summary>
+        protected override void OnUnload(EventArgs e)
+        {
+            exsql.Close();
+            base.OnUnload(e);
         }
     }
 }
