@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 using System.Data.SqlClient;
 using DrabeTra;
 using System.Web;
@@ -66,9 +65,7 @@ namespace RALTAFEN.Pages
                 }
                 // The article shown is the one counted; with none shown, no row has YX_ID 0.
                 viewnews(shownId);
-                string htmls = "";
-                StringBuilder sb = new StringBuilder();
-                htmls = fc.GetArticleMob("ArticleContent", fc.Dir_ID(), fc.TemplateID());
+                string htmls = fc.GetArticleMob("ArticleContent", fc.Dir_ID(), fc.TemplateID());
                 htmls = fc.GetUserTag(htmls);
                 htmls = fc.ReplaceHtmlTag(htmls);
                 htmls = fc.GetStaticTag(htmls);
@@ -79,10 +76,9 @@ namespace RALTAFEN.Pages
                 htmls = csh.GetUserTag(htmls);
                 htmls = csh.ReplaceHtmlTag(htmls);
                 htmls = csh.GetStaticTag(htmls);
-                sb.Append(htmls);
                 // Skin name here comes from fc, unlike the other pages which use csh.
-                sb.Replace("{$Hope_Skin$}", fc.SitSkinName());
-                Response.Write(sb.ToString());
+                htmls = htmls.Replace("{$Hope_Skin$}", fc.SitSkinName());
+                Response.Write(htmls);
             }
         }
 

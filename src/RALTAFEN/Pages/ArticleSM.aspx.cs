@@ -11,17 +11,14 @@ namespace RALTAFEN.Pages
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            // Created on every load, including postbacks, but nothing below uses it.
-            YX_sql exsql = new YX_sql();
             if (!IsPostBack)
             {
                 ArticleCMS fc = new ArticleCMS();
                 DrabeTra_CMS csh = new DrabeTra_CMS();
                 // 执行页面显示流程
-                string htmls = "";
                 // Template ID comes from csh while the directory ID comes from fc, as on the other
                 // list pages.
-                htmls = fc.GetArticleMob("ArticleSM", fc.Dir_ID(), csh.TemplateID());
+                string htmls = fc.GetArticleMob("ArticleSM", fc.Dir_ID(), csh.TemplateID());
                 htmls = fc.GetUserTag(htmls);
                 htmls = fc.ReplaceHtmlTag(htmls);
                 htmls = fc.GetStaticTag(htmls);

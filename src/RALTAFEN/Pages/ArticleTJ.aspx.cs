@@ -10,16 +10,13 @@ namespace RALTAFEN.Pages
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            // This connection object is created but not used by the rendering below.
-            YX_sql exsql = new YX_sql();
             if (!IsPostBack)
             {
                 ArticleCMS fc = new ArticleCMS();
                 DrabeTra_CMS csh = new DrabeTra_CMS();
-                string htmls = "";
                 // Template name is "ArticleTj"; its casing must match how GetArticleMob looks
                 // templates up.
-                htmls = fc.GetArticleMob("ArticleTj", fc.Dir_ID(), csh.TemplateID());
+                string htmls = fc.GetArticleMob("ArticleTj", fc.Dir_ID(), csh.TemplateID());
                 htmls = fc.GetUserTag(htmls);
                 htmls = fc.ReplaceHtmlTag(htmls);
                 htmls = fc.GetStaticTag(htmls);

@@ -17,7 +17,6 @@ namespace RALTAFEN.Pages
             DrabeTra_CMS csh = new DrabeTra_CMS();
             if (!IsPostBack)
             {
-                System.Web.HttpContext.Current.Response.Write("");
                 // 执行页面显示流程
                 string htmls = fc.GetArticleMobRed("index", csh.TemplateID(), fc.Dir_ID());
                 htmls = fc.GetUserTag(htmls);
@@ -29,7 +28,7 @@ namespace RALTAFEN.Pages
                 // Skin substitution runs last, so a skin placeholder produced by any earlier tag
                 // expansion still gets replaced.
                 htmls = htmls.Replace("{$Hope_Skin$}", csh.SitSkinName());
-                System.Web.HttpContext.Current.Response.Write(htmls.ToString());
+                System.Web.HttpContext.Current.Response.Write(htmls);
             }
         }
 

@@ -14,8 +14,7 @@ namespace RALTAFEN.Pages
         {
             ArticleCMS fc = new ArticleCMS();
             DrabeTra_CMS csh = new DrabeTra_CMS();
-            string htmls = "";
-            htmls = fc.GetArticleMob("Search", fc.Dir_ID(), csh.TemplateID());
+            string htmls = fc.GetArticleMob("Search", fc.Dir_ID(), csh.TemplateID());
             htmls = fc.GetUserTag(htmls);
             htmls = fc.ReplaceHtmlTag(htmls);
             htmls = fc.GetStaticTag(htmls);
