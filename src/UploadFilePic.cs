@@ -122,23 +122,23 @@ public class UploadFilePic
 		// With no dot, myDot is -1 and the whole file name becomes the extension.
 		ExtensionName = FileName.Substring(myDot + 1).ToUpper();
 
-		string[] qz = DrabeTra_fc.ret_Arry(picType, '|');
-		if (qz == null)
+		string[] allowedTypes = DrabeTra_fc.ret_Arry(picType, '|');
+		if (allowedTypes == null)
 		{
-			qz = new string[] { picType == "" ? "JPEG" : picType };
+			allowedTypes = new string[] { picType == "" ? "JPEG" : picType };
 		}
-		bool opqz = false;
-		if (qz != null)
+		bool typeAllowed = false;
+		if (allowedTypes != null)
 		{
-			for (int i = 0; i < qz.Length; i++)
+			for (int i = 0; i < allowedTypes.Length; i++)
 			{
 				// Both sides are uppercased, so "jpeg" matches "JPEG".
-				if (ExtensionName.CompareTo(qz[i].ToUpper()) == 0)
+				if (ExtensionName.CompareTo(allowedTypes[i].ToUpper()) == 0)
 				{
-					opqz = true; break;
+					typeAllowed = true; break;
 				}
 			}
-			if (opqz == false)
+			if (typeAllowed == false)
 			{
 				HttpContext.Current.Response.Write("<script>alert('图片只支持－－－" + picType + "');history.back();</script>");
 				HttpContext.Current.Response.End();
@@ -151,31 +151,23 @@ public class UploadFilePic
 		this.NewFileName = this.weburl+NewFileName;
 		string Address_new = HttpContext.Current.Server.MapPath("~") + this.dirUrl + NewFileName;
 
-		FileUpload1.FileContent.Length.ToString();
-		
-		DrabeTra.SolsaLio_DB sql = new DrabeTra.SolsaLio_DB();
-		sql.System_Http();
-
 		FileUpload1.PostedFile.SaveAs(Address_new);	
 	}
 
 
 	public string sjname()
 	{
-		string str = null;
+		string[] parts = new string[7];
 
-		string[] str1 = new string[7];
+		parts[0] = DateTime.Now.Year.ToString();
+		parts[1] = DateTime.Now.Month.ToString("00");
+		parts[2] = DateTime.Now.Day.ToString("00");
+		parts[3] = DateTime.Now.TimeOfDay.Hours.ToString("00");
+		parts[4] = DateTime.Now.TimeOfDay.Minutes.ToString("00");
+		parts[5] = DateTime.Now.TimeOfDay.Seconds.ToString("00");
+		parts[6] = DateTime.Now.TimeOfDay.Milliseconds.ToString("000");
 
-		str1[0] = DateTime.Now.Year.ToString();
-		str1[1] = DateTime.Now.Month.ToString("00");
-		str1[2] = DateTime.Now.Day.ToString("00");
-		str1[3] = DateTime.Now.TimeOfDay.Hours.ToString("00");
-		str1[4] = DateTime.Now.TimeOfDay.Minutes.ToString("00");
-		str1[5] = DateTime.Now.TimeOfDay.Seconds.ToString("00");
-		str1[6] = DateTime.Now.TimeOfDay.Milliseconds.ToString("000");
-		str = string.Concat(str1);
-
-		return str;
+		return string.Concat(parts);
 	}
 
 
