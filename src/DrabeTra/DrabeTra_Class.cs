@@ -43,7 +43,6 @@ namespace DrabeTra
                     previd = Convert.ToInt16(cmd2.ExecuteScalar());                          //将最大根类编号记录下来
                     if (previd != 0)                                                               //如果最大根类编号不为0
                     {
-                        sql_2 = "";
                         sql_2 = "update YX_NewsClass set YX_NextID=" + newid + " where YX_ID=" + previd; //为紧挨着前点的编号后点赋值
                         cmd2.CommandText = sql_2;
                         cmd2.Connection = sql.con;

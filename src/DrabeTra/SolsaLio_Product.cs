@@ -824,11 +824,9 @@ namespace DrabeTra
                     YX_addsj = sdr["yx_addtime"].ToString();
                     YXProjjpd = Convert.ToDouble(sdr["yx_projjfd"]);
                     YX_proskin = Convert.ToInt32(sdr["YX_proskin"]);
-                    int sjs = 0;
                     // Only the status column is parsed leniently; a null or non-numeric value
                     // gives 0, meaning not on sale.
-                    int.TryParse(sdr["YX_zt"].ToString(), out sjs);
-                    YX_sj = sjs;
+                    int.TryParse(sdr["YX_zt"].ToString(), out YX_sj);
                     // Convert.ToString turns a DB null into an empty string instead of throwing.
                     comity = Convert.ToString(sdr["yx_comity"]);
                     num = Convert.ToInt32(sdr["yx_num"]);
@@ -1194,12 +1192,12 @@ namespace DrabeTra
             int miao = 0;
             // Days, Hours, Minutes and Seconds all share the sign of the span, so adding them
             // keeps the sign; 1 day 2 h 3 min 4 s gives 86400 + 7200 + 180 + 4 = 93784.
-            miao += Convert.ToInt32(diff.Days) * 86400;
-            miao += Convert.ToInt32(diff.Hours) * 3600;
-            miao += Convert.ToInt32(diff.Minutes) * 60;
+            miao += diff.Days * 86400;
+            miao += diff.Hours * 3600;
+            miao += diff.Minutes * 60;
             // Milliseconds are dropped, so a span of 0.9 seconds yields 0 and a span of -0.9
             // seconds also yields 0.
-            miao += Convert.ToInt32(diff.Seconds);
+            miao += diff.Seconds;
             return miao;
         }
         /// <summary>
